@@ -1,0 +1,26 @@
+using System;
+
+namespace MitaToAccess
+{
+	/// <summary>
+	/// Mode values: Store is 1 and Load is 2.
+	/// </summary>
+	public class Transaction
+	{
+		public static nint Store;
+
+		public static nint Load;
+
+		public Transaction()
+		{
+		}
+
+		static Transaction()
+		{
+			nint num = new IntPtr(1L);
+			Store = num;
+			num = new IntPtr(2L);
+			Load = num;
+		}
+	}
+}
