@@ -56,7 +56,7 @@ namespace MitaTo {
         }
         unsafe public static Connection Create() {
             // Create and both delete calls pass 104 bytes. The three sizes must stay equal.
-            _MitaTo.Connection* pConnection_l = (_MitaTo.Connection*)Module1.@new(104uL);
+            _MitaTo.Connection* pConnection_l = (_MitaTo.Connection*)Module1.AllocateMemory(104uL);
             bool valid_l = false;
             _MitaTo.Connection* pResult_l;
             // If Module1.ro throws, valid_l stays false and the finally block returns the raw
@@ -117,7 +117,7 @@ namespace MitaTo {
         }
         unsafe public static TSchema Create() {
             // Create and Destroy both pass 96 bytes. The sizes must stay equal.
-            _MitaTo.TSchema* pTSchema_l = (_MitaTo.TSchema*)Module1.@new(96uL);
+            _MitaTo.TSchema* pTSchema_l = (_MitaTo.TSchema*)Module1.AllocateMemory(96uL);
             bool valid_l = false;
             _MitaTo.TSchema* pResult_l;
             // If Module1.rm throws, the finally block frees the raw block. Otherwise the returned
@@ -240,7 +240,7 @@ namespace MitaTo {
         void ReleaseManaged() {
         }
         unsafe void ReleaseNative() {
-            Module1.free(m_pBitFlagSet);
+            Module1.FreeMemory(m_pBitFlagSet);
             GC.KeepAlive(this);
         }
         /// <summary>to avoid copying we give back the pointer handle and do not delete it</summary>

@@ -511,7 +511,7 @@ namespace MitaTo.Tools
     /// This cmdlet takes the same connection, storage Guid and domain Guid parameters as
     /// Get-StorageInfo.
     /// </summary>
-    [Cmdlet(VerbsLifecycle.Is, "StorageEnabled")]
+    [Cmdlet("Is", "StorageEnabled")]
     [OutputType(typeof(void))]
     public class IsStorageEnabled : PSCmdlet
     {
@@ -811,7 +811,7 @@ namespace MitaTo.Tools
     /// This cmdlet is scoped to a domain only, with no storage Guid. It needs the path to the
     /// definition file, and that path must not be null or empty.
     /// </summary>
-    [Cmdlet(VerbsData.Extend, "Schema")]
+    [Cmdlet("Extend", "Schema")]
     [OutputType(typeof(void))]
     public class ExtendSchema : PSCmdlet
     {
@@ -868,7 +868,7 @@ namespace MitaTo.Tools
     /// The only input is the connection, so this cmdlet works on all storage reachable through it
     /// rather than on one storage unit or domain.
     /// </summary>
-    [Cmdlet(VerbsCommon.Do, "RecoveryAll")]
+    [Cmdlet("Do", "RecoveryAll")]
     [OutputType(typeof(void))]
     public class DoRecoveryAll : PSCmdlet
     {

@@ -65,115 +65,90 @@ internal partial class Module1
 	[System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
 	public unsafe static extern void* EncodePointer(void* _Ptr);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void DestroyExceptionPtr(std.exception_ptr* p0);
+	internal unsafe static partial void DestroyExceptionPtr(std.exception_ptr* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern std.exception_ptr* CopyExceptionPtr(std.exception_ptr* p0, std.exception_ptr* p1);
+	internal unsafe static partial std.exception_ptr* CopyExceptionPtr(std.exception_ptr* p0, std.exception_ptr* p1);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern int ResolveNameIndex(StringHolderAlt* p0, char* p1);
+	internal unsafe static partial int ResolveNameIndex(StringHolderAlt* p0, char* p1);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern StringHolderAlt* FindNameEntry(StringHolderAlt* p0, char* p1);
+	internal unsafe static partial StringHolderAlt* FindNameEntry(StringHolderAlt* p0, char* p1);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void LockDomain(_MitaToAccess.WDomain* p0);
+	internal unsafe static partial void LockDomain(_MitaToAccess.WDomain* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void UnlockDomain(_MitaToAccess.WDomain* p0);
+	internal unsafe static partial void UnlockDomain(_MitaToAccess.WDomain* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void FinalizeDomain(_MitaToAccess.WDomain* p0);
+	internal unsafe static partial void FinalizeDomain(_MitaToAccess.WDomain* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern _MitaToAccess.WDomain* CreateDomainCopy(_MitaToAccess.WDomain* p0);
+	internal unsafe static partial _MitaToAccess.WDomain* CreateDomainCopy(_MitaToAccess.WDomain* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void delete(void* p0, ulong p1);
+	internal unsafe static partial void delete(void* p0, ulong p1);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void* AllocateMemory(ulong p0);
+	internal unsafe static partial void* AllocateMemory(ulong p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern byte TryAcquireSRWLockShared(_RTL_SRWLOCK* p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern byte TryAcquireSRWLockExclusive(_RTL_SRWLOCK* p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void ReleaseSRWLockShared(_RTL_SRWLOCK* p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void AcquireSRWLockShared(_RTL_SRWLOCK* p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void ReleaseSRWLockExclusive(_RTL_SRWLOCK* p0);
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void AcquireSRWLockExclusive(_RTL_SRWLOCK* p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern _MitaTo.stcObjectClassList* GetObjectClassList(uint p0, uint* p1);
+	internal unsafe static partial _MitaTo.stcObjectClassList* GetObjectClassList(uint p0, uint* p1);
 
-	[System.Runtime.InteropServices.DllImport("api-ms-win-crt-heap-l1-1-0", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+	[System.Runtime.InteropServices.DllImport("api-ms-win-crt-heap-l1-1-0", EntryPoint = "free", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void FreeMemory(void* p0);
 
 	[System.Runtime.InteropServices.DllImport("api-ms-win-crt-heap-l1-1-0", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern void* malloc(ulong p0);
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void* _getFiberPtrId();
+	internal unsafe static partial void* _getFiberPtrId();
 
 	[System.Runtime.InteropServices.DllImport("api-ms-win-crt-runtime-l1-1-0", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void _cexit();
 
 	[System.Runtime.InteropServices.DllImport("ntdll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void Sleep(uint p0);
 
 	[System.Runtime.InteropServices.DllImport("api-ms-win-crt-runtime-l1-1-0", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal static extern void abort();
 
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal static extern void __security_init_cookie();
+	internal static partial void __security_init_cookie();
 
-	[System.Runtime.InteropServices.DllImport("", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+	[System.Runtime.InteropServices.DllImport("vcruntime140.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 

@@ -23,9 +23,9 @@ namespace MitaToAccess {
 		}
 
 		/// <summary>
-		/// Sealed so subclasses extend cleanup only through Dispose(bool).
+		/// Not virtual, so subclasses extend cleanup only through Dispose(bool).
 		/// </summary>
-		public sealed override void Dispose()
+		public void Dispose()
 		{
 			Dispose(true);
 			GC.SuppressFinalize(this);
