@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
 namespace MitaTo {
-    public class API {
+    public partial class API {
     }
 }
 namespace MitaTo {

@@ -17,12 +17,19 @@ namespace MitaTo.Tools
         /// <summary>
         /// Mandatory and validated, so a null Connection is rejected before the command runs.
         /// </summary>
-        [Parameter(Mandatory = true, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
+        [Parameter(Mandatory = true, Position = 0, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
         [ValidateNotNullOrEmpty]
         public Connection Connection
         {
             get { return pConnection; }
             set { pConnection = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            pConnection.Dispose();
         }
         #endregion
     }

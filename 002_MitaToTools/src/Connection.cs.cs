@@ -14,10 +14,17 @@ namespace MitaTo.Tools
 
         private void DisposeManaged()
         {
+            if (pConfiguration != null) pConfiguration.Dispose();
+            if (pControl != null) pControl.Dispose();
+            pConfiguration = null;
+            pControl = null;
         }
 
         private void DisposeUnmanaged()
         {
+            // Destroy frees the native block, so the wrapper is dropped and never destroyed twice.
+            if (pConnection != null) MitaTo.Connection.Destroy(pConnection);
+            pConnection = null;
         }
 
         /// <summary>
@@ -25,6 +32,11 @@ namespace MitaTo.Tools
         /// </summary>
         protected virtual void Dispose(Boolean disposing)
         {
+            if (disposing)
+            {
+                DisposeManaged();
+            }
+            DisposeUnmanaged();
         }
 
         public void Dispose()

@@ -180,5 +180,37 @@ namespace MitaTo.Tools
             get { return usFragmentingLength; }
             set { usFragmentingLength = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageDiskCreate pDisk = new stcStorageDiskCreate();
+            pDisk.usClusterShift = usClusterShift;
+            pDisk.Open = DiskOpen(guidDiskId, strPath, usDiskType, ulMaxActiveIo, ullIdleBlockSize, ullCacheSizeMin, ullCacheSizeMax, ullCacheSizeDelta, ulCacheHalfLife, usFragmentingStep, usFragmentingMaxSteps, usFragmentingLength);
+            CmdletHelper.Failed(this, pConnection.pConfiguration.CreateDisk(pDisk), "CreateDisk");
+        }
+
+        /// <summary>
+        /// The open settings that Create-, Attach- and Set-DiskInfo carry to the server.
+        /// </summary>
+        internal static stcStorageDiskOpen DiskOpen(Guid p_guidDiskId, string p_strPath, ushort p_usDiskType, uint p_ulMaxActiveIo, ulong p_ullIdleBlockSize, ulong p_ullCacheSizeMin, ulong p_ullCacheSizeMax, ulong p_ullCacheSizeDelta, uint p_ulCacheHalfLife, ushort p_usFragmentingStep, ushort p_usFragmentingMaxSteps, ushort p_usFragmentingLength)
+        {
+            stcStorageDiskOpen pOpen = new stcStorageDiskOpen();
+            pOpen.guidId = p_guidDiskId;
+            pOpen.strPath = p_strPath;
+            pOpen.usDiskType = p_usDiskType;
+            pOpen.ulMaxActiveIo = p_ulMaxActiveIo;
+            pOpen.ullIdleBlockSize = p_ullIdleBlockSize;
+            pOpen.Settings = new stcStorageDiskSettings();
+            pOpen.Settings.ullCacheSizeMin = p_ullCacheSizeMin;
+            pOpen.Settings.ullCacheSizeMax = p_ullCacheSizeMax;
+            pOpen.Settings.ullCacheSizeDelta = p_ullCacheSizeDelta;
+            pOpen.Settings.ulCacheHalfLife = p_ulCacheHalfLife;
+            pOpen.Settings.usFragmentingStep = p_usFragmentingStep;
+            pOpen.Settings.usFragmentingMaxSteps = p_usFragmentingMaxSteps;
+            pOpen.Settings.usFragmentingLength = p_usFragmentingLength;
+            return pOpen;
+        }
+        #endregion
     }
 }

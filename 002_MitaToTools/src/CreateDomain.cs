@@ -60,5 +60,16 @@ namespace MitaTo.Tools
             get { return bEnable; }
             set { bEnable = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcDomainSettings pSettings = new stcDomainSettings();
+            pSettings.guidId = guidDomainId;
+            pSettings.strName = strName;
+            pSettings.ulFlags = bEnable ? CmdletHelper.ulFlagEnabled : 0;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.CreateDomain(pSettings), "CreateDomain");
+        }
+        #endregion
     }
 }

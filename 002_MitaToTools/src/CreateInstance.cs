@@ -12,14 +12,21 @@ namespace MitaTo.Tools
 
         #region 参数属性
         /// <summary>
-        /// Mandatory, so PowerShell prompts for Name when it is not bound; remaining unnamed
-        /// arguments also bind here.
+        /// Mandatory, so PowerShell prompts for Name when it is not bound; the first unnamed
+        /// argument also binds here.
         /// </summary>
-        [Parameter(Mandatory = true, ValueFromPipeline = true, ValueFromRemainingArguments = true)]
+        [Parameter(Mandatory = true, Position = 0, ValueFromPipeline = true)]
         public string Name
         {
             get { return strName; }
             set { strName = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, API.CreateInstance(strName), "CreateInstance");
         }
         #endregion
     }

@@ -12,13 +12,20 @@ namespace MitaTo.Tools
 
         #region 参数属性
         /// <summary>
-        /// Mandatory; unnamed trailing arguments and pipeline input both bind to Name.
+        /// Mandatory; the first unnamed argument and pipeline input both bind to Name.
         /// </summary>
-        [Parameter(Mandatory = true, ValueFromPipeline = true, ValueFromRemainingArguments = true)]
+        [Parameter(Mandatory = true, Position = 0, ValueFromPipeline = true)]
         public string Name
         {
             get { return strName; }
             set { strName = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, API.DeleteInstance(strName), "DeleteInstance");
         }
         #endregion
     }

@@ -36,5 +36,12 @@ namespace MitaTo.Tools
             get { return guidDiskId; }
             set { guidDiskId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.DetachDisk(guidDiskId), "DetachDisk");
+        }
+        #endregion
     }
 }

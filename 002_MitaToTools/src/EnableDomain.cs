@@ -36,5 +36,18 @@ namespace MitaTo.Tools
             get { return guidDomainId; }
             set { guidDomainId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcDomainSettings pSettings;
+            if (CmdletHelper.Failed(this, pConnection.pConfiguration.GetDomainInfo(guidDomainId, out pSettings), "GetDomainInfo"))
+            {
+                return;
+            }
+            pSettings.ulFlags |= CmdletHelper.ulFlagEnabled;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetDomainInfo(pSettings), "SetDomainInfo");
+        }
+        #endregion
     }
 }

@@ -23,5 +23,16 @@ namespace MitaTo.Tools
             get { return pConnection; }
             set { pConnection = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageDiskOpen[] apDisk;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.EnumDisk(out apDisk), "EnumDisk"))
+            {
+                WriteObject(apDisk, true);
+            }
+        }
+        #endregion
     }
 }

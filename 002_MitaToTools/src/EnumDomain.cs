@@ -23,5 +23,16 @@ namespace MitaTo.Tools
             get { return pConnection; }
             set { pConnection = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcDomainSettings[] apSettings;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.EnumDomain(out apSettings), "EnumDomain"))
+            {
+                WriteObject(apSettings, true);
+            }
+        }
+        #endregion
     }
 }

@@ -10,5 +10,15 @@ namespace MitaTo.Tools
     [OutputType(typeof(string[]))]
     public class EnumInstance : PSCmdlet
     {
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            string[] astrName;
+            if (!CmdletHelper.Failed(this, API.EnumInstance(out astrName), "EnumInstance"))
+            {
+                WriteObject(astrName, true);
+            }
+        }
+        #endregion
     }
 }

@@ -36,5 +36,16 @@ namespace MitaTo.Tools
             get { return guidDiskId; }
             set { guidDiskId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageDiskOpen pDisk;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetDiskInfo(guidDiskId, out pDisk), "GetDiskInfo"))
+            {
+                WriteObject(pDisk);
+            }
+        }
+        #endregion
     }
 }

@@ -36,5 +36,16 @@ namespace MitaTo.Tools
             get { return guidDiskId; }
             set { guidDiskId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            ulong ullStatus;
+            if (!CmdletHelper.Failed(this, pConnection.pControl.GetDiskStatus(guidDiskId, out ullStatus), "GetDiskStatus"))
+            {
+                WriteObject(ullStatus);
+            }
+        }
+        #endregion
     }
 }

@@ -36,5 +36,16 @@ namespace MitaTo.Tools
             get { return guidDomainId; }
             set { guidDomainId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcDomainSettings pSettings;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetDomainInfo(guidDomainId, out pSettings), "GetDomainInfo"))
+            {
+                WriteObject(pSettings);
+            }
+        }
+        #endregion
     }
 }

@@ -36,5 +36,12 @@ namespace MitaTo.Tools
             get { return guidDomainId; }
             set { guidDomainId = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.LeaveDomain(guidDomainId), "LeaveDomain");
+        }
+        #endregion
     }
 }

@@ -17,9 +17,9 @@ namespace MitaTo.Tools
 
         #region 参数属性
         /// <summary>
-        /// Takes unnamed trailing arguments as well as pipeline input.
+        /// Takes the first unnamed argument as well as pipeline input.
         /// </summary>
-        [Parameter(ValueFromPipeline = true, ValueFromRemainingArguments = true)]
+        [Parameter(Position = 0, ValueFromPipeline = true)]
         public string ServerAddress
         {
             get { return strServerAddress; }
@@ -41,6 +41,23 @@ namespace MitaTo.Tools
         {
             get { return strServerName; }
             set { strServerName = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            Connection pResult = new Connection();
+            pResult.pConnection = MitaTo.Connection.Create();
+            stcConnectionOptions pOptions = new stcConnectionOptions();
+            pOptions.strServerAccountName = strServerName;
+            int hr = API.Connect(pResult.pConnection, strServerAddress, usServerPort, pOptions, out pResult.pConfiguration, out pResult.pControl);
+            if (CmdletHelper.Failed(this, hr, "Connect"))
+            {
+                pResult.Dispose();
+                return;
+            }
+            WriteObject(pResult);
         }
         #endregion
     }

@@ -14,11 +14,18 @@ namespace MitaTo.Tools
         /// <summary>
         /// Mandatory; PowerShell prompts if no name arrives by argument or pipeline.
         /// </summary>
-        [Parameter(Mandatory = true, ValueFromPipeline = true, ValueFromRemainingArguments = true)]
+        [Parameter(Mandatory = true, Position = 0, ValueFromPipeline = true)]
         public string Name
         {
             get { return strName; }
             set { strName = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, API.ResetInstance(strName), "ResetInstance");
         }
         #endregion
     }

@@ -17,7 +17,7 @@ namespace MitaTo.Tools
 
         #region 参数属性
         [ValidateNotNullOrEmpty]
-        [Parameter(Mandatory = true, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
+        [Parameter(Mandatory = true, Position = 0, ValueFromPipeline = true, ValueFromPipelineByPropertyName = true)]
         public Connection Connection
         {
             get { return pConnection; }

@@ -153,5 +153,13 @@ namespace MitaTo.Tools
             get { return usFragmentingLength; }
             set { usFragmentingLength = value; }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageDiskOpen pDisk = CreateDisk.DiskOpen(guidDiskId, strPath, usDiskType, ulMaxActiveIo, ullIdleBlockSize, ullCacheSizeMin, ullCacheSizeMax, ullCacheSizeDelta, ulCacheHalfLife, usFragmentingStep, usFragmentingMaxSteps, usFragmentingLength);
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetDiskInfo(pDisk), "SetDiskInfo");
+        }
+        #endregion
     }
 }

@@ -49,5 +49,18 @@ namespace MitaTo.Tools
             set { strName = value; }
             
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcDomainSettings pSettings;
+            if (CmdletHelper.Failed(this, pConnection.pConfiguration.GetDomainInfo(guidDomainId, out pSettings), "GetDomainInfo"))
+            {
+                return;
+            }
+            pSettings.strName = strName;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetDomainInfo(pSettings), "SetDomainInfo");
+        }
+        #endregion
     }
 }
