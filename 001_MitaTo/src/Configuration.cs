@@ -75,5 +75,47 @@ namespace MitaTo {
             return hr_l;
         }
         #endregion
+
+        #region storages
+        /// <summary>creates the storage in the domain, or updates it</summary>
+        public int SetStorageInfo(Guid p_guidDomainId, stcStorageSettings p_pStorageSettings) {
+            int hr_l = Server?.SetStorageInfo(p_guidDomainId, p_pStorageSettings) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int GetStorageInfo(Guid p_guidDomainId, Guid p_guidStorageId, out stcStorageSettings p_pStorageSettings) {
+            p_pStorageSettings = null;
+            int hr_l = Server?.GetStorageInfo(p_guidDomainId, p_guidStorageId, out p_pStorageSettings) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
+
+        #region schema
+        /// <summary>reads the definition file at p_strBdtdPath into the domain's schema</summary>
+        public int ExtendSchema(Guid p_guidDomainId, string p_strBdtdPath) {
+            int hr_l = Server?.ExtendSchema(p_guidDomainId, p_strBdtdPath) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
+
+        #region server infos
+        public int AddServerInfo(Guid p_guidDomainId, ushort p_usStorageId, ushort p_usServerId, stcServerInfo p_pServerInfo) {
+            int hr_l = Server?.AddServerInfo(p_guidDomainId, p_usStorageId, p_usServerId, p_pServerInfo) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int RemoveServerInfo(Guid p_guidDomainId, ushort p_usStorageId, ushort p_usServerId) {
+            int hr_l = Server?.RemoveServerInfo(p_guidDomainId, p_usStorageId, p_usServerId) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int RemoveAllServerInfo(Guid p_guidDomainId) {
+            int hr_l = Server?.RemoveAllServerInfo(p_guidDomainId) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
     }
 }

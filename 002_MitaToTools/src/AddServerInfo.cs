@@ -87,5 +87,16 @@ namespace MitaTo.Tools
             set { usPort = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcServerInfo pServerInfo = new stcServerInfo();
+            pServerInfo.usType = usType;
+            pServerInfo.strAddress = strAddress;
+            pServerInfo.usPort = usPort;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.AddServerInfo(guidDomainId, usStorageId, usServerId, pServerInfo), "AddServerInfo");
+        }
+        #endregion
     }
 }

@@ -53,5 +53,12 @@ namespace MitaTo.Tools
             set { usServerId = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.RemoveServerInfo(guidDomainId, usStorageId, usServerId), "RemoveServerInfo");
+        }
+        #endregion
     }
 }

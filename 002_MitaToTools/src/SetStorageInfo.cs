@@ -453,6 +453,41 @@ namespace MitaTo.Tools
             ulReplicationThreadCount = 0;
             ulEventThreadCount = 1;
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageSettings pSettings = new stcStorageSettings();
+            pSettings.guidId = guidStorageId;
+            pSettings.strName = strName;
+            // A new storage starts enabled; an existing one keeps its flags.
+            stcStorageSettings pCurrent;
+            pSettings.ulFlags = pConnection.pConfiguration.GetStorageInfo(guidDomainId, guidStorageId, out pCurrent) < 0 ? CmdletHelper.ulFlagEnabled : pCurrent.ulFlags;
+            pSettings.ubtSecureBlockShift = ubtSecureBlockShift;
+            pSettings.ulLogDataPoolLength = ulLogDataPoolLength;
+            pSettings.ulLogDataReplicationPoolLength = ulLogDataReplicationPoolLength;
+            pSettings.ulLogDataBlockSize = ulLogDataBlockSize;
+            pSettings.ulMinStorageElementCount = ulMinStorageElementCount;
+            pSettings.ulMaxStorageElementCount = ulMaxStorageElementCount;
+            pSettings.ulMinStorageDataSize = ulMinStorageDataSize;
+            pSettings.ulMaxStorageDataSize = ulMaxStorageDataSize;
+            pSettings.ulDeltaStorageDataSize = ulDeltaStorageDataSize;
+            pSettings.ulMinPartObjectCount = ulMinPartObjectCount;
+            pSettings.ulMaxPartObjectCount = ulMaxPartObjectCount;
+            pSettings.ulCacheHalfLife = ulCacheHalfLife;
+            pSettings.ulMinStorageCount = ulMinStorageCount;
+            pSettings.ulMaxStorageCount = ulMaxStorageCount;
+            pSettings.ulDeltaStorageCount = ulDeltaStorageCount;
+            pSettings.ulMinPartCount = ulMinPartCount;
+            pSettings.ulMaxPartCount = ulMaxPartCount;
+            pSettings.ulDeltaPartCount = ulDeltaPartCount;
+            pSettings.ulWriteDownThreadCount = ulWriteDownThreadCount;
+            pSettings.ulMaxIncompleteTransaction = ulMaxIncompleteTransaction;
+            pSettings.ulReplicationThreadCount = ulReplicationThreadCount;
+            pSettings.ulEventThreadCount = ulEventThreadCount;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetStorageInfo(guidDomainId, pSettings), "SetStorageInfo");
+        }
+        #endregion
     }
     /// <summary>
     /// This cmdlet needs a connection and both a storage Guid and a domain Guid. The same three
@@ -506,6 +541,17 @@ namespace MitaTo.Tools
                 guidDomainId = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageSettings pSettings;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetStorageInfo(guidDomainId, guidStorageId, out pSettings), "GetStorageInfo"))
+            {
+                WriteObject(pSettings);
+            }
+        }
+        #endregion
     }
     /// <summary>
     /// This cmdlet takes the same connection, storage Guid and domain Guid parameters as
@@ -559,6 +605,17 @@ namespace MitaTo.Tools
                 guidDomainId = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageSettings pSettings;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetStorageInfo(guidDomainId, guidStorageId, out pSettings), "GetStorageInfo"))
+            {
+                WriteObject((pSettings.ulFlags & CmdletHelper.ulFlagEnabled) != 0);
+            }
+        }
+        #endregion
     }
     [Cmdlet(VerbsLifecycle.Enable, "Storage")]
     [OutputType(typeof(void))]
@@ -609,6 +666,19 @@ namespace MitaTo.Tools
             }
         }
 
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageSettings pSettings;
+            if (CmdletHelper.Failed(this, pConnection.pConfiguration.GetStorageInfo(guidDomainId, guidStorageId, out pSettings), "GetStorageInfo"))
+            {
+                return;
+            }
+            pSettings.ulFlags |= CmdletHelper.ulFlagEnabled;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetStorageInfo(guidDomainId, pSettings), "SetStorageInfo");
+        }
+        #endregion
     }
     [Cmdlet(VerbsLifecycle.Disable, "Storage")]
     [OutputType(typeof(void))]
@@ -658,6 +728,19 @@ namespace MitaTo.Tools
                 guidDomainId = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcStorageSettings pSettings;
+            if (CmdletHelper.Failed(this, pConnection.pConfiguration.GetStorageInfo(guidDomainId, guidStorageId, out pSettings), "GetStorageInfo"))
+            {
+                return;
+            }
+            pSettings.ulFlags &= ~CmdletHelper.ulFlagEnabled;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetStorageInfo(guidDomainId, pSettings), "SetStorageInfo");
+        }
+        #endregion
     }
     [Cmdlet(VerbsLifecycle.Start, "Storage")]
     [OutputType(typeof(void))]
@@ -708,6 +791,17 @@ namespace MitaTo.Tools
             }
         }
 
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CTaskWaiter pWaiter = new CTaskWaiter();
+            if (!CmdletHelper.Failed(this, pConnection.pControl.StartStorage(guidDomainId, guidStorageId, pWaiter), "StartStorage"))
+            {
+                CmdletHelper.Failed(this, pWaiter.Wait(), "StartStorage");
+            }
+        }
+        #endregion
     }
     [Cmdlet(VerbsLifecycle.Stop, "Storage")]
     [OutputType(typeof(void))]
@@ -757,6 +851,17 @@ namespace MitaTo.Tools
                 guidDomainId = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CTaskWaiter pWaiter = new CTaskWaiter();
+            if (!CmdletHelper.Failed(this, pConnection.pControl.StopStorage(guidDomainId, guidStorageId, pWaiter), "StopStorage"))
+            {
+                CmdletHelper.Failed(this, pWaiter.Wait(), "StopStorage");
+            }
+        }
+        #endregion
     }
     [Cmdlet(VerbsCommon.Get, "StorageStatus")]
     [OutputType(typeof(void))]
@@ -806,6 +911,17 @@ namespace MitaTo.Tools
                 guidDomainId = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            uint ulStatus;
+            if (!CmdletHelper.Failed(this, pConnection.pControl.GetStorageStatus(guidDomainId, guidStorageId, out ulStatus), "GetStorageStatus"))
+            {
+                WriteObject(ulStatus);
+            }
+        }
+        #endregion
     }
     /// <summary>
     /// This cmdlet is scoped to a domain only, with no storage Guid. It needs the path to the
@@ -863,6 +979,13 @@ namespace MitaTo.Tools
                 strBdtdPath = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.ExtendSchema(guidDomainId, strBdtdPath), "ExtendSchema");
+        }
+        #endregion
     }
     /// <summary>
     /// The only input is the connection, so this cmdlet works on all storage reachable through it
@@ -889,5 +1012,16 @@ namespace MitaTo.Tools
                 pConnection = value;
             }
         }
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CRecoveryWaiter pWaiter = new CRecoveryWaiter();
+            if (!CmdletHelper.Failed(this, pConnection.pControl.RecoveryAll(pWaiter), "RecoveryAll"))
+            {
+                CmdletHelper.Failed(this, pWaiter.Wait(), "RecoveryAll");
+            }
+        }
+        #endregion
     }
 }
