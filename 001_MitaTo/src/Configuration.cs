@@ -117,5 +117,91 @@ namespace MitaTo {
             return hr_l;
         }
         #endregion
+
+        #region bindings
+        public int InsertBinding(stcBinding p_pBinding) {
+            int hr_l = Server?.InsertBinding(p_pBinding) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        /// <summary>removes the binding of the same service type, address, port and host name</summary>
+        public int RemoveBinding(stcBinding p_pBinding) {
+            int hr_l = Server?.RemoveBinding(p_pBinding) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int RemoveAllBinding(ushort p_usServiceType) {
+            int hr_l = Server?.RemoveAllBinding(p_usServiceType) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int EnumBinding(ushort p_usServiceType, out stcBinding[] p_apBinding) {
+            p_apBinding = null;
+            int hr_l = Server?.EnumBinding(p_usServiceType, out p_apBinding) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        /// <summary>the address and port of the configuration service itself</summary>
+        public int SetConfigBinding(stcBinding p_pBinding) {
+            int hr_l = Server?.SetConfigBinding(p_pBinding) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
+
+        #region security
+        public int GetSecurity(ushort p_usType, out string p_strSecurityDescriptor) {
+            p_strSecurityDescriptor = null;
+            int hr_l = Server?.GetSecurity(p_usType, out p_strSecurityDescriptor) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int SetSecurity(ushort p_usType, string p_strSecurityDescriptor) {
+            int hr_l = Server?.SetSecurity(p_usType, p_strSecurityDescriptor) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        /// <summary>back to the server's default descriptor</summary>
+        public int DefaultSecurity(ushort p_usType) {
+            int hr_l = Server?.DefaultSecurity(p_usType) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int SetConfigSecurity(string p_strSecurityDescriptor) {
+            int hr_l = Server?.SetConfigSecurity(p_strSecurityDescriptor) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int DefaultConfigSecurity() {
+            int hr_l = Server?.DefaultConfigSecurity() ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
+
+        #region limits
+        public int GetMaxConnectionCount(ushort p_usType, out uint p_pulMaxConnectionCount) {
+            p_pulMaxConnectionCount = 0;
+            int hr_l = Server?.GetMaxConnectionCount(p_usType, out p_pulMaxConnectionCount) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int SetMaxConnectionCount(ushort p_usType, uint p_ulMaxConnectionCount) {
+            int hr_l = Server?.SetMaxConnectionCount(p_usType, p_ulMaxConnectionCount) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int GetThreadCounts(ushort p_usType, out uint p_pulCommunicationThreadCount, out uint p_pulWorkerThreadCount) {
+            p_pulCommunicationThreadCount = p_pulWorkerThreadCount = 0;
+            int hr_l = Server?.GetThreadCounts(p_usType, out p_pulCommunicationThreadCount, out p_pulWorkerThreadCount) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        public int SetThreadCounts(ushort p_usType, uint p_ulCommunicationThreadCount, uint p_ulWorkerThreadCount) {
+            int hr_l = Server?.SetThreadCounts(p_usType, p_ulCommunicationThreadCount, p_ulWorkerThreadCount) ?? Module1.E_POINTER;
+            GC.KeepAlive(this);
+            return hr_l;
+        }
+        #endregion
     }
 }

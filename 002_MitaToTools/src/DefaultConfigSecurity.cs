@@ -25,5 +25,12 @@ namespace MitaTo.Tools
             set { pConnection = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.DefaultConfigSecurity(), "DefaultConfigSecurity");
+        }
+        #endregion
     }
 }

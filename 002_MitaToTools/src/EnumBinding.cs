@@ -35,5 +35,16 @@ namespace MitaTo.Tools
             set { usType = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcBinding[] apBinding;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.EnumBinding(usType, out apBinding), "EnumBinding"))
+            {
+                WriteObject(apBinding, true);
+            }
+        }
+        #endregion
     }
 }

@@ -35,5 +35,16 @@ namespace MitaTo.Tools
             set { usType = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            uint ulMaxConnectionCount;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetMaxConnectionCount(usType, out ulMaxConnectionCount), "GetMaxConnectionCount"))
+            {
+                WriteObject(ulMaxConnectionCount);
+            }
+        }
+        #endregion
     }
 }

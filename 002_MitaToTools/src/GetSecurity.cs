@@ -35,5 +35,16 @@ namespace MitaTo.Tools
             set { usType = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            string strSecurityDescriptor;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetSecurity(usType, out strSecurityDescriptor), "GetSecurity"))
+            {
+                WriteObject(strSecurityDescriptor);
+            }
+        }
+        #endregion
     }
 }

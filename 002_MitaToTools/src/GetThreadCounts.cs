@@ -35,5 +35,21 @@ namespace MitaTo.Tools
             set { usType = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            uint ulCommunicationThreadCount;
+            uint ulWorkerThreadCount;
+            if (!CmdletHelper.Failed(this, pConnection.pConfiguration.GetThreadCounts(usType, out ulCommunicationThreadCount, out ulWorkerThreadCount), "GetThreadCounts"))
+            {
+                // Named as Set-ThreadCounts' parameters, so the result pipes into it by property name.
+                PSObject pCounts = new PSObject();
+                pCounts.Properties.Add(new PSNoteProperty("CommunicationThreadCount", ulCommunicationThreadCount));
+                pCounts.Properties.Add(new PSNoteProperty("WorkerThreadCount", ulWorkerThreadCount));
+                WriteObject(pCounts);
+            }
+        }
+        #endregion
     }
 }

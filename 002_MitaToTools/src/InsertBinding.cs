@@ -1,3 +1,4 @@
+using System;
 using System.Management.Automation;
 
 namespace MitaTo.Tools
@@ -112,6 +113,52 @@ namespace MitaTo.Tools
         {
             get { return ulLoginOptions; }
             set { ulLoginOptions = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcBinding pBinding;
+            try
+            {
+                pBinding = Endpoint(usServiceType, strAddress, usPort, strHostName);
+                pBinding.pCertHash = new byte[32];
+                if (strCertHash != null)
+                {
+                    byte[] abtHash = Convert.FromHexString(strCertHash);
+                    if (abtHash.Length > 32)
+                    {
+                        throw new FormatException("CertHash holds more than 256 bits.");
+                    }
+                    abtHash.CopyTo(pBinding.pCertHash, 0);
+                }
+            }
+            catch (FormatException e)
+            {
+                WriteError(new ErrorRecord(e, "InsertBinding", ErrorCategory.InvalidArgument, null));
+                return;
+            }
+            pBinding.ulKeySize = ulKeySize;
+            pBinding.ulKeyExchangeOptions = ulKeyExchangeOptions;
+            pBinding.ulAuthenticationOptions = ulAuthenticationOptions;
+            pBinding.ulLoginOptions = ulLoginOptions;
+            CmdletHelper.Failed(this, pConnection.pConfiguration.InsertBinding(pBinding), "InsertBinding");
+        }
+
+        /// <summary>
+        /// A binding's endpoint: the address as IPv6 (an IPv4 address mapped) and the port, both in
+        /// network byte order. An address that is not an IP address throws FormatException.
+        /// </summary>
+        internal static stcBinding Endpoint(ushort p_usServiceType, string p_strAddress, ushort p_usPort, string p_strHostName)
+        {
+            byte[] abtAddress = System.Net.IPAddress.Parse(p_strAddress).MapToIPv6().GetAddressBytes();
+            stcBinding pBinding = new stcBinding();
+            pBinding.usServiceType = p_usServiceType;
+            pBinding.aullAddress = new ulong[] { BitConverter.ToUInt64(abtAddress, 0), BitConverter.ToUInt64(abtAddress, 8) };
+            pBinding.usPort = (ushort)System.Net.IPAddress.HostToNetworkOrder((short)p_usPort);
+            pBinding.strHostName = p_strHostName;
+            return pBinding;
         }
         #endregion
     }

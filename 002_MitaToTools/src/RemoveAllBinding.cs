@@ -35,5 +35,12 @@ namespace MitaTo.Tools
             set { usType = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.RemoveAllBinding(usType), "RemoveAllBinding");
+        }
+        #endregion
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Management.Automation;
 
 namespace MitaTo.Tools
@@ -57,6 +58,23 @@ namespace MitaTo.Tools
         {
             get { return strHostName; }
             set { strHostName = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcBinding pBinding;
+            try
+            {
+                pBinding = InsertBinding.Endpoint(usType, strAddress, usPort, strHostName);
+            }
+            catch (FormatException e)
+            {
+                WriteError(new ErrorRecord(e, "RemoveBinding", ErrorCategory.InvalidArgument, null));
+                return;
+            }
+            CmdletHelper.Failed(this, pConnection.pConfiguration.RemoveBinding(pBinding), "RemoveBinding");
         }
         #endregion
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Management.Automation;
 
 namespace MitaTo.Tools
@@ -40,6 +41,23 @@ namespace MitaTo.Tools
         {
             get { return usPort; }
             set { usPort = value; }
+        }
+        #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            stcBinding pBinding;
+            try
+            {
+                pBinding = InsertBinding.Endpoint(0, strAddress, usPort, "");
+            }
+            catch (FormatException e)
+            {
+                WriteError(new ErrorRecord(e, "SetConfigBinding", ErrorCategory.InvalidArgument, null));
+                return;
+            }
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetConfigBinding(pBinding), "SetConfigBinding");
         }
         #endregion
     }

@@ -43,5 +43,12 @@ namespace MitaTo.Tools
             set { ulMaxConnectionCount = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetMaxConnectionCount(usType, ulMaxConnectionCount), "SetMaxConnectionCount");
+        }
+        #endregion
     }
 }

@@ -43,5 +43,12 @@ namespace MitaTo.Tools
             set { strSecurityDescriptor = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetSecurity(usType, strSecurityDescriptor), "SetSecurity");
+        }
+        #endregion
     }
 }

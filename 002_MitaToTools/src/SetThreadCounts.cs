@@ -59,5 +59,12 @@ namespace MitaTo.Tools
             set { ulWorkerThreadCount = value; }
         }
         #endregion
+
+        #region 处理
+        protected override void ProcessRecord()
+        {
+            CmdletHelper.Failed(this, pConnection.pConfiguration.SetThreadCounts(usType, ulCommunicationThreadCount, ulWorkerThreadCount), "SetThreadCounts");
+        }
+        #endregion
     }
 }
