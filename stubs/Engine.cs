@@ -188,12 +188,6 @@ internal partial class Module1 {
         Release(p->hValues.ToPointer());
         delete(p, (ulong)sizeof(_MitaTo.UObject));
     }
-    /// <summary>the value set last for an attribute, or null</summary>
-    internal unsafe static object GetValue(_MitaTo.UObject* p, ulong p_ullFullAttributeId) {
-        object pValue_l = null;
-        Unwrap<ObjectValues>(p->hValues)?.Current.TryGetValue(p_ullFullAttributeId, out pValue_l);
-        return pValue_l;
-    }
     unsafe static int SetValue(_MitaTo.UObject* p, ulong p_ullFullAttributeId, object p_Value) {
         if (p == null) return E_POINTER;
         Unwrap<ObjectValues>(p->hValues).Current[p_ullFullAttributeId] = p_Value;
