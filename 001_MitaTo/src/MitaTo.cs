@@ -217,8 +217,8 @@ namespace MitaTo {
     public class UBitFlagSet : IDisposable {
         internal unsafe _MitaTo.BitFlagSet* m_pBitFlagSet;
         /// <summary>
-        /// The wrapper takes over the pointer, and its finalizer hands it to Module1.free. A
-        /// pointer must not be wrapped twice or wrapped while something else frees it.
+        /// The wrapper takes over the pointer, and Dispose or its finalizer hands it to Module1.free.
+        /// A pointer must not be wrapped twice or wrapped while something else frees it.
         /// </summary>
         public unsafe UBitFlagSet(IntPtr p_pUBitFlagSetPtr) {
             m_pBitFlagSet = (_MitaTo.BitFlagSet*)p_pUBitFlagSetPtr.ToPointer();
@@ -226,15 +226,12 @@ namespace MitaTo {
         internal unsafe UBitFlagSet(_MitaTo.BitFlagSet* p_pBitFlagSet) {
             m_pBitFlagSet = p_pBitFlagSet;
         }
-        /// <summary>
-        /// This is the only path that reaches ReleaseNative. Dispose() suppresses it.
-        /// </summary>
         ~UBitFlagSet() {
             Dispose(false);
         }
         unsafe public static UBitFlagSet Copy(UBitFlagSet p_pBitFlagSet) {
-            // The new wrapper owns the result of Module1.oo, and its own finalizer frees that
-            // result independently of p_pBitFlagSet.
+            // The new wrapper owns the result of Module1.oo, and frees that result independently
+            // of p_pBitFlagSet.
             return new UBitFlagSet(Module1.oo(p_pBitFlagSet.m_pBitFlagSet));
         }
         void ReleaseManaged() {
@@ -245,8 +242,8 @@ namespace MitaTo {
         }
         /// <summary>to avoid copying we give back the pointer handle and do not delete it</summary>
         public unsafe IntPtr toUBitFlagSetPtr() {
-            // The pointer remains owned by this wrapper. It must not be used after the wrapper's
-            // finalizer has freed it.
+            // The pointer remains owned by this wrapper. It must not be used after Dispose or the
+            // wrapper's finalizer has freed it.
             IntPtr pBitFlagSetPtr_l;
             pBitFlagSetPtr_l = new IntPtr(m_pBitFlagSet);
             return pBitFlagSetPtr_l;
@@ -284,6 +281,7 @@ namespace MitaTo {
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
             if (disposing) {
                 ReleaseManaged();
+                ReleaseNative();
             }
             else {
                 ReleaseNative();

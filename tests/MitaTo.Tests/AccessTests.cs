@@ -103,7 +103,7 @@ public class AccessTests : IDisposable
     }
 
     [Fact]
-    public void FlagSetIsWalkedAndLookedUp()
+    public unsafe void FlagSetIsWalkedAndLookedUp()
     {
         var set = FlagSet();
         var ids = new System.Collections.Generic.List<uint>();
@@ -118,7 +118,16 @@ public class AccessTests : IDisposable
         Assert.True(copy.Get(9).Check(200));
         set.Get(4).Copy(copy.Get(9));
         Assert.True(set.Get(4).Check(200));
+        // a set too large for the heap's arenas lives in its own mapping until Dispose frees it
+        var large = (_MitaTo.BitFlagSet*)NativeMemory.AllocZeroed((nuint)(sizeof(_MitaTo.BitFlagSet) + (1 << 21) * sizeof(_MitaTo.BitFlagSetSingle)));
+        large->ulCount = 1 << 21;
+        var mapped = mallinfo2().hblkhd;
+        new UBitFlagSet(new IntPtr(large)).Dispose();
+        Assert.True(mallinfo2().hblkhd + (1 << 21) * (nuint)sizeof(_MitaTo.BitFlagSetSingle) <= mapped);
     }
+
+    struct MallInfo2 { public nuint arena, ordblks, smblks, hblks, hblkhd, usmblks, fsmblks, uordblks, fordblks, keepcost; }
+    [DllImport("libc")] static extern MallInfo2 mallinfo2();
 
     [Fact]
     public void WaitObjectRunsWhatWasQueued()
