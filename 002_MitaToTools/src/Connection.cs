@@ -41,7 +41,7 @@ namespace MitaTo.Tools
 
         public void Dispose()
         {
-            Dispose((Boolean)true);
+            Dispose(true);
             // Disposal already ran, so the runtime can skip finalizing this object.
             GC.SuppressFinalize(this);
         }
