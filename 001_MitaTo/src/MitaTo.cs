@@ -321,8 +321,7 @@ namespace MitaTo {
         public override string ToString() {
             // The output is always 32 lowercase hex digits, high half first, zero-padded. For
             // example, h = 0x2A and l = 1 give "000000000000002a0000000000000001".
-            ulong h0 = h;
-            return string.Concat(h0.ToString("x16"), l.ToString("x16"));
+            return string.Concat(h.ToString("x16"), l.ToString("x16"));
         }
         public static ObjectId Parse(string p_strObjectId) {
             // Characters 16 to 31 become l and characters 0 to 15 become h, the reverse of
@@ -338,28 +337,16 @@ namespace MitaTo {
             // than or equal to every id. For example, equal h with l = 5 against l = 3 returns 1.
             // A null p_Right throws NullReferenceException.
             int result_l;
-            ulong h0 = h;
-            ulong h1 = p_Right.h;
-            if (h0 == h1) {
-                ulong l0 = l;
-                ulong l1 = p_Right.l;
-                if (l0 == l1) {
+            if (h == p_Right.h) {
+                if (l == p_Right.l) {
                     result_l = 0;
                 }
                 else {
-                    int sign_l = -1;
-                    if (l0 >= l1) {
-                        sign_l = -sign_l;
-                    }
-                    result_l = sign_l;
+                    result_l = l > p_Right.l ? 1 : -1;
                 }
             }
             else {
-                int sign_l = -1;
-                if (h0 >= h1) {
-                    sign_l = -sign_l;
-                }
-                result_l = sign_l;
+                result_l = h > p_Right.h ? 1 : -1;
             }
             return result_l;
         }
@@ -388,13 +375,11 @@ namespace MitaTo {
         }
         public stcObjectLink(ObjectId p_poiObjectId, uint[] p_aulClassId) {
             oiObjectId = new ObjectId(p_poiObjectId);
-            uint[] paulClassId_l;
             // The array is cloned before sorting, so the caller's array keeps its order. The
             // stored copy ends up ascending with duplicates kept. A null array throws
             // NullReferenceException here.
-            paulClassId_l = (uint[])p_aulClassId.Clone();
-            aulClassId = paulClassId_l;
-            Array.Sort(paulClassId_l);
+            aulClassId = (uint[])p_aulClassId.Clone();
+            Array.Sort(aulClassId);
         }
     }
 }
@@ -898,9 +883,7 @@ namespace MitaTo {
 namespace MitaTo {
     public class ThreadInit {
         unsafe public static void InitializeThread() {
-            {
-                Module1.rt(0u);
-            }
+            Module1.rt(0u);
         }
         unsafe public static void UninitializeThread() {
             Module1.rs();

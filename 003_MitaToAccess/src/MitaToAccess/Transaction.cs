@@ -17,10 +17,8 @@ namespace MitaToAccess
 
 		static Transaction()
 		{
-			nint num = new IntPtr(1L);
-			Store = num;
-			num = new IntPtr(2L);
-			Load = num;
+			Store = 1;
+			Load = 2;
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace MitaToAccess {
 		{
 			int hr;
 			Guid[] rgarySearch = new Guid[1];
-			rgarySearch[0] = p_guidName; ;
+			rgarySearch[0] = p_guidName;
 			ObjectId[] rgoidResult = null;
 			hr = m_DomainStoragePtr.puDomain.QueryNamedObjectId(rgarySearch, ref rgoidResult);
 			// On a failing HRESULT the out object is null and the same code is returned.

@@ -17,62 +17,44 @@ namespace MitaToAccess
 
 		public unsafe void EnterWriteLock()
 		{
-			Module1.AcquireSRWLockExclusive((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer());
+			Module1.AcquireSRWLockExclusive((_RTL_SRWLOCK*)m_pLockPtr);
 			// Keeps this wrapper reachable until the native call returns.
 			GC.KeepAlive(this);
 		}
 
 		public unsafe void ExitWriteLock()
 		{
-			Module1.ReleaseSRWLockExclusive((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer());
+			Module1.ReleaseSRWLockExclusive((_RTL_SRWLOCK*)m_pLockPtr);
 			GC.KeepAlive(this);
 		}
 
 		public unsafe void EnterReadLock()
 		{
-			Module1.AcquireSRWLockShared((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer());
+			Module1.AcquireSRWLockShared((_RTL_SRWLOCK*)m_pLockPtr);
 			GC.KeepAlive(this);
 		}
 
 		public unsafe void ExitReadLock()
 		{
-			Module1.ReleaseSRWLockShared((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer());
+			Module1.ReleaseSRWLockShared((_RTL_SRWLOCK*)m_pLockPtr);
 			GC.KeepAlive(this);
 		}
 
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public unsafe bool TryEnterWriteLock()
 		{
-			int result;
 			// The native call returns a zero byte when the lock is busy; it never blocks.
-			if (Module1.TryAcquireSRWLockExclusive((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer()) == (byte)0)
-			{
-				result = 0;
-			}
-			else
-			{
-				result = 1;
-			}
-			bool result2 = result != 0;
+			bool result = Module1.TryAcquireSRWLockExclusive((_RTL_SRWLOCK*)m_pLockPtr) != 0;
 			GC.KeepAlive(this);
-			return result2;
+			return result;
 		}
 
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public unsafe bool TryEnterReadLock()
 		{
-			int result;
-			if (Module1.TryAcquireSRWLockShared((_RTL_SRWLOCK*)((IntPtr)m_pLockPtr).ToPointer()) == (byte)0)
-			{
-				result = 0;
-			}
-			else
-			{
-				result = 1;
-			}
-			bool result2 = result != 0;
+			bool result = Module1.TryAcquireSRWLockShared((_RTL_SRWLOCK*)m_pLockPtr) != 0;
 			GC.KeepAlive(this);
-			return result2;
+			return result;
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace MitaToAccess
 {
-	#region WDomain
+	#region WStructFormat
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
 	public partial class WStructFormat : Attribute
 	{
