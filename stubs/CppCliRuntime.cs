@@ -2,7 +2,7 @@
 // (module load and unload bookkeeping). Plain declarations: nothing here starts a CRT.
 using System;
 
-namespace b {
+namespace CrtImplementationDetails {
     internal enum Progress { NotStarted, Started, Finished }
 
     internal class ModuleLoadException : Exception {
@@ -29,7 +29,7 @@ namespace b {
     internal class ThisModule { }
 }
 
-namespace k {
+namespace CppImplementationDetails {
     internal struct __clr_placement_new_t { }
 }
 
@@ -50,7 +50,7 @@ internal partial class Module1 {
     internal static bool hk() { return dn; }
     internal static bool hl() { return dt; }
     internal static void ho() { dn = true; }
-    internal unsafe static void ic(b.LanguageSupport* h) { dn = true; }
+    internal unsafe static void ic(CrtImplementationDetails.LanguageSupport* h) { dn = true; }
     internal static void ig() { dn = false; }
     internal static void iu(object value) { fiberObject = value; }
     internal static object iv() { return fiberObject; }

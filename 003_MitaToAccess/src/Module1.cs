@@ -11,10 +11,10 @@ internal partial class Module1
 	internal static int unloadSignaled;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress initProgress;
+	internal static CrtImplementationDetails.Progress initProgress;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress exitProgress;
+	internal static CrtImplementationDetails.Progress exitProgress;
 
 	/// <summary>
 	/// Zero means startup never marked this module as started, and OnProcessUnload then does
@@ -27,10 +27,10 @@ internal partial class Module1
 	internal static bool unloadPending;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress unloadProgress;
+	internal static CrtImplementationDetails.Progress unloadProgress;
 
 	[System.Runtime.CompilerServices.FixedAddressValueType]
-	internal static b.Progress shutdownProgress;
+	internal static CrtImplementationDetails.Progress shutdownProgress;
 
 	/// <summary>
 	/// Kept encoded with EncodePointer, as is the begin pointer, so it must be decoded before use.
@@ -152,7 +152,7 @@ internal partial class Module1
 	[System.Security.SuppressUnmanagedCodeSecurity]
 	internal unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-	internal unsafe static void* AllocatePlacement(ulong size, void* _Where, k.__clr_placement_new_t placement)
+	internal unsafe static void* AllocatePlacement(ulong size, void* _Where, CppImplementationDetails.__clr_placement_new_t placement)
 	{
 		return _Where;
 	}
@@ -166,9 +166,9 @@ internal partial class Module1
 		Module1.FinalizeDomain(h);
 		if ((flags & 1u) != 0)
 		{
-			Module1.delete((void*)h, 152uL);
+			Module1.delete(h, 152uL);
 		}
-		return (void*)h;
+		return h;
 	}
 
 	internal static int CompareObjectsById(WObject p_Left, WObject p_Right)
@@ -205,22 +205,22 @@ internal partial class Module1
 
 	internal static void ThrowNestedModuleLoadFailure(Exception innerException, Exception nestedException)
 	{
-		throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+		throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 	}
 
 	internal static void ThrowModuleLoadFailure(string errorMessage)
 	{
-		throw new b.ModuleLoadException(errorMessage);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
 	}
 
 	internal static void ThrowModuleLoadFailure(string errorMessage, Exception innerException)
 	{
-		throw new b.ModuleLoadException(errorMessage, innerException);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
 	}
 
 	internal static void RegisterUninitializeHandler(EventHandler handler)
 	{
-		b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+		CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -247,18 +247,9 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool NeedsNativeCleanup()
 	{
-		int result;
 		// Cleanup is needed when a native startup step ran and its matching teardown flag is not
 		// set yet.
-		if ((hk() && !dq) || (hl() && !dw && Module1.__scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized))
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return result != 0;
+		return (hk() && !dq) || (hl() && !dw && Module1.__scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -282,37 +273,28 @@ internal partial class Module1
 		unloadPending = false;
 	}
 
-	/// <summary>
-	/// This resets unloadProgress, not initProgress, whatever the name says.
-	/// </summary>
-	internal static void ResetInitProgress()
+	internal static void ResetUnloadProgress()
 	{
-		unloadProgress = b.Progress.NotStarted;
+		unloadProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
-	/// <summary>
-	/// This resets initProgress.
-	/// </summary>
-	internal static void ResetExitProgress()
+	internal static void ResetInitProgress()
 	{
-		initProgress = b.Progress.NotStarted;
+		initProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetShutdownProgress()
 	{
-		shutdownProgress = b.Progress.NotStarted;
+		shutdownProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
-	/// <summary>
-	/// This resets exitProgress.
-	/// </summary>
-	internal static void ResetLoadProgress()
+	internal static void ResetExitProgress()
 	{
-		exitProgress = b.Progress.NotStarted;
+		exitProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static void InitializeDefaultAppDomain(b.LanguageSupport* h)
+	internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* h)
 	{
 		SetLoadFailureMessage((ExtraBlock*)h, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		ho();
@@ -320,7 +302,7 @@ internal partial class Module1
 
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* h)
+	internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* h)
 	{
 		SetLoadFailureMessage((ExtraBlock*)h, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterUninitializeHandler(new EventHandler(OnProcessUnload));
@@ -370,7 +352,7 @@ internal partial class Module1
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-	internal unsafe static void HandleUnloadFailure(b.LanguageSupport* h, Exception innerException)
+	internal unsafe static void HandleUnloadFailure(CrtImplementationDetails.LanguageSupport* h, Exception innerException)
 	{
 		try
 		{
@@ -394,14 +376,14 @@ internal partial class Module1
 	}
 
 	[System.Security.SecurityCritical]
-	internal unsafe static b.LanguageSupport* CreateHandleSlot(b.LanguageSupport* h)
+	internal unsafe static CrtImplementationDetails.LanguageSupport* CreateHandleSlot(CrtImplementationDetails.LanguageSupport* h)
 	{
 		AllocHandleSlot((ExtraBlock*)h);
 		return h;
 	}
 
 	[System.Security.SecurityCritical]
-	internal unsafe static void DestroyHandleSlot(b.LanguageSupport* h)
+	internal unsafe static void DestroyHandleSlot(CrtImplementationDetails.LanguageSupport* h)
 	{
 		FreeHandleSlot((ExtraBlock*)h);
 	}
@@ -409,7 +391,7 @@ internal partial class Module1
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-	internal unsafe static void LoadNativeModule(b.LanguageSupport* h)
+	internal unsafe static void LoadNativeModule(CrtImplementationDetails.LanguageSupport* h)
 	{
 		// Set only inside the finally block, so when it is true the increment of dr has surely run
 		// and must be undone on failure.
@@ -511,16 +493,7 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool HasFiberValue()
 	{
-		int result;
-		if (iv() == null)
-		{
-			result = 0;
-		}
-		else
-		{
-			result = 1;
-		}
-		return result != 0;
+		return iv() != null;
 	}
 
 	[System.Security.SecurityCritical]
@@ -568,15 +541,14 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool TryEnterHandleLock()
 	{
-		int result = 0;
 		// Locks only when a fiber value exists; the return value tells the caller whether a
 		// matching exit is owed.
 		if (HasFiberValue())
 		{
 			EnterHandleLock();
-			result = 1;
+			return true;
 		}
-		return (uint)result != 0;
+		return false;
 	}
 
 	[System.Security.SecurityCritical]
@@ -584,13 +556,12 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool TryExitHandleLock()
 	{
-		int result = 0;
 		if (HasFiberValue())
 		{
 			ExitHandleLock();
-			result = 1;
+			return true;
 		}
-		return (uint)result != 0;
+		return false;
 	}
 
 	[System.Security.SecurityCritical]
@@ -613,9 +584,8 @@ internal partial class Module1
 	[System.Security.SecurityCritical]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int result = 0;
-		if (EnsureFiberValueExists() == flag)
+		if (EnsureFiberValueExists())
 		{
 			// Allocates 256 bytes for 32 pointer entries. Begin and end start equal, meaning an
 			// empty list.
@@ -630,7 +600,7 @@ internal partial class Module1
 	[System.Diagnostics.DebuggerStepThrough]
 	internal static System.ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	[System.Diagnostics.DebuggerStepThrough]
@@ -645,8 +615,7 @@ internal partial class Module1
 	[System.Security.SecurityCritical]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool flag = true;
-		if (EnsureFiberValueExists() == flag)
+		if (EnsureFiberValueExists())
 		{
 			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(System.Runtime.InteropServices.Marshal.AllocHGlobal(256).ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
