@@ -1,4 +1,4 @@
-// Stand-in for the C++/CLI runtime support that the native build of 003 linked in
+// Stand-in for the C++/CLI runtime support that the native build of MitaToAccess linked in
 // (module load and unload bookkeeping). Plain declarations: nothing here starts a CRT.
 using System;
 

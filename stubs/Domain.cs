@@ -1,4 +1,4 @@
-// Stand-in for the native engine's domain and storage (the C++ half of 003, which cannot be had).
+// Stand-in for the native engine's domain and storage (the C++ half of MitaToAccess, which cannot be had).
 // A domain keeps its named objects and the stored attribute values of its objects in this
 // process; its storage keeps action groups, wait objects and its last failure.
 using System;

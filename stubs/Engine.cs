@@ -1,4 +1,4 @@
-// Stand-in for the native MitaTo engine (the C++ half of 001 and 003, which cannot be had).
+// Stand-in for the native MitaTo engine (the C++ half of MitaTo and MitaToAccess, which cannot be had).
 // It keeps its state in this process: native objects are plain blocks, and what they own is
 // reached through GC handles. Nothing is written to disk.
 using System;
@@ -223,7 +223,7 @@ internal partial class Module1 {
     internal static void rs() { threadInitCount--; }
     #endregion
 
-    #region 003 runtime
+    #region MitaToAccess runtime
     internal unsafe static partial std.exception_ptr* CopyExceptionPtr(std.exception_ptr* p0, std.exception_ptr* p1) {
         *p0 = *p1;
         return p0;

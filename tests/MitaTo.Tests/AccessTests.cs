@@ -19,7 +19,7 @@ public class Record
     public bool bActive;
 }
 
-/// <summary>003 through the engine stand-in: domain, named objects, transactions, wait objects, struct format</summary>
+/// <summary>MitaToAccess through the engine stand-in: domain, named objects, transactions, wait objects, struct format</summary>
 public class AccessTests : IDisposable
 {
     readonly WDomain domain = WDomain.Create();
